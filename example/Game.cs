@@ -120,6 +120,7 @@ public static class Game {
 				Engine.Frame (1 / 60f);
 		} else if (words[0] == "click" && Find ("HUD") && typeof (UIManager).GetMethod (words[1]) != null) {
 			Find ("HUD").SendMessage (words[1], words.Length > 2 && int.TryParse (words[2], out var number) ? number : null);
+			Engine.Frame (1 / 60f); // the frame that shows the click's outcome, or a loaded level's first
 		} else if ((words[0] == "hit" || words[0] == "bump") && words.Length == 3 && target) {
 			var other = new GameObject (words[2]) { tag = words[2] };
 			other.transform.position = target.transform.position + new Vector3 (0, words[0] == "bump" ? 1 : 0, 0);
