@@ -115,13 +115,14 @@ public static class Game {
 	public static bool Command (string line) {
 		var words = line.Trim ().Split (' ', 3);
 		var target = words.Length > 1 ? Find (words[1]) : null;
+		var hud = Find ("HUD");
 		var button = words.Length > 1 ? typeof (UIManager).GetMethod (words[1]) : null;
 		int? number = words.Length > 2 && int.TryParse (words[2], out var n) ? n : null;
 		if (words[0] == "wait" && words.Length == 2 && float.TryParse (words[1], out var seconds)) {
 			for (int i = 0; i < Math.Round (seconds * 60) && !Engine.quit; i++)
 				Engine.Frame (1 / 60f);
-		} else if (words[0] == "click" && Find ("HUD") && button?.GetParameters ().Length == (number == null ? 0 : 1)) {
-			Find ("HUD").SendMessage (words[1], number);
+		} else if (words[0] == "click" && hud && button?.GetParameters ().Length == (number == null ? 0 : 1)) {
+			hud.SendMessage (words[1], number);
 			Engine.Frame (1 / 60f); // the frame that shows the click's outcome, or a loaded level's first
 		} else if ((words[0] == "hit" || words[0] == "bump") && words.Length == 3 && target) {
 			var other = new GameObject (words[2]) { tag = words[2] };

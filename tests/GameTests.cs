@@ -34,6 +34,12 @@ public class GameTests {
 			Run ("hit boss Bolt");
 	}
 
+	// Runs frames, 10 s at most, until a copy of that name is in the scene.
+	static void FramesUntil (string name) {
+		for (int i = 0; i < 600 && Count (name) == 0; i++)
+			Engine.Frame (1 / 60f);
+	}
+
 	static GameObject Get (string name) => Game.Find (name);
 	static bool Shown (string name) => Get (name).activeInHierarchy;
 	static string TextOf (string name) => Get (name).GetComponent<Text> ().text;
@@ -71,14 +77,12 @@ public class GameTests {
 
 		CarController.distance = 200;
 		spawner.cars = new[] { prefabs[5] };
-		for (int i = 0; i < 600 && Count ("Missile(Clone)") == 0; i++)
-			Engine.Frame (1 / 60f);
+		FramesUntil ("Missile(Clone)");
 		Assert.Equal (36, Get ("Missile(Clone)").transform.position.y);
 		Assert.Equal (2, Get ("missileSign(Clone)").transform.position.y);
 		Assert.Equal (Get ("Missile(Clone)").transform.position.x, Get ("missileSign(Clone)").transform.position.x);
 		spawner.cars = new[] { prefabs[6] };
-		for (int i = 0; i < 600 && Count ("Stone(Clone)") == 0; i++)
-			Engine.Frame (1 / 60f);
+		FramesUntil ("Stone(Clone)");
 		Assert.Equal (46, Get ("Stone(Clone)").transform.position.y);
 	}
 
