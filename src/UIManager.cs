@@ -19,6 +19,8 @@ public class UIManager : MonoBehaviour {
 
 	public CarController distance;
 	public int score;
+	// The part of score already added to TotalCoins, so a game over and a later exit add it once.
+	int savedScore;
 
 	public Text scoretext;
 
@@ -554,8 +556,9 @@ public class UIManager : MonoBehaviour {
 		Time.timeScale = 1;
 
 
-		// Every exit path adds the run's score to TotalCoins before leaving.
-		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins")+score);
+		// Every exit path adds the part of the run's score not yet added to TotalCoins.
+		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins")+score-savedScore);
+		savedScore = score;
 		// These speeds are static and survive the scene load, so they are reset to their
 		// constants.
 		TrackMove.Speed = TrackMove.consTrackSpeed;
@@ -572,7 +575,8 @@ public class UIManager : MonoBehaviour {
 
 		//game over restart
 		if (gameController.bossIsDead == false) {
-			PlayerPrefs.SetInt ("TotalCoins", PlayerPrefs.GetInt ("TotalCoins") + score);
+			PlayerPrefs.SetInt ("TotalCoins", PlayerPrefs.GetInt ("TotalCoins") + score - savedScore);
+			savedScore = score;
 			TrackMove.Speed = TrackMove.consTrackSpeed;
 			EnemyCarMove.speed = EnemyCarMove.consEnemySpeed;
 			magnetAnimation.gameObject.SetActive (false);
@@ -595,9 +599,9 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void saveMe(){
-		//checks to see if the diamonds after you save me is greater than the required amount 
+		//checks to see if the diamonds are at least the required amount
 		//then it saves you and revives you back from the point of death
-		if (PlayerPrefs.GetInt ("diamonds") > diamondRequired) {
+		if (PlayerPrefs.GetInt ("diamonds") >= diamondRequired) {
 			PlayerPrefs.SetInt ("diamonds", PlayerPrefs.GetInt ("diamonds") - diamondRequired);
 			endGameDialog.gameObject.SetActive (false);
 			pauseBack.SetActive (false);
@@ -637,7 +641,8 @@ public class UIManager : MonoBehaviour {
 
 	public void MainMenu () {
 		Time.timeScale = 1;
-		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins")+score);
+		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins")+score-savedScore);
+		savedScore = score;
 		TrackMove.Speed = TrackMove.consTrackSpeed;
 		EnemyCarMove.speed = EnemyCarMove.consEnemySpeed;
 		Application.LoadLevel("FirstMain");
@@ -645,7 +650,8 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void Exit () {
-		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins")+score);
+		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins")+score-savedScore);
+		savedScore = score;
 
 		Application.Quit();
 

@@ -64,8 +64,8 @@ public class shootingCar : MonoBehaviour {
 				canvas.SetActive(true);
 				health = health - takeDamage; 
 				// maxHealth is the starting health, so 60 of 100 scales the bar to 0.6 of its full
-				// width.
-				float healthPercentage = (float)health/(float)maxHealth;
+				// width; a hit past zero leaves it empty.
+				float healthPercentage = Mathf.Max((float)health/(float)maxHealth, 0);
 				healthBar.transform.localScale = new Vector2(healthPercentage, healthBar.transform.localScale.y);
 				Destroy(other.gameObject);
 			}

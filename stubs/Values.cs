@@ -74,6 +74,7 @@ namespace UnityEngine {
 		public const float Rad2Deg = (float)(180 / Math.PI);
 		public static float Round (float f) => (float)Math.Round (f); // half to even, as Unity's
 		public static float Atan2 (float y, float x) => (float)Math.Atan2 (y, x);
+		public static float Max (float a, float b) => Math.Max (a, b);
 	}
 
 	public static class Random {

@@ -188,12 +188,12 @@ public class GameTests {
 		Assert.False (CarController.isDead);
 		Assert.Equal (100, CarController.health);
 
-		Race ("Vehicle=1", "diamonds=1");
+		Race ("Vehicle=1", "diamonds=0");
 		Die ();
 		Run ("click saveMe", "wait 0.5");
 		Assert.True (Shown ("ErrorText"));
 		Assert.Equal ("Insufficient Diamonds", TextOf ("ErrorText"));
-		Assert.Equal (1, Saved ("diamonds"));
+		Assert.Equal (0, Saved ("diamonds"));
 		Run ("wait 5");
 		Assert.True (CarController.isDead);
 	}
@@ -224,6 +224,15 @@ public class GameTests {
 		Run ("click addScore 5", "click Exit");
 		Assert.True (Engine.quit);
 		Assert.Equal (5, Saved ("TotalCoins"));
+
+		// A game over banks the score already; a revive, a second death and a restart add only what came after.
+		Race ("diamonds=5");
+		Run ("click addScore 5");
+		Die ();
+		Run ("click saveMe", "wait 5", "click addScore 2");
+		Die ();
+		Run ("click restart");
+		Assert.Equal (7, Saved ("TotalCoins"));
 	}
 
 	[Fact]
