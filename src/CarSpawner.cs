@@ -29,7 +29,7 @@ public class CarSpawner : MonoBehaviour
             Vector3 tempPos = new Vector3(UnityEngine.Random.Range(-maxPos, maxPos), transform.position.y, transform.position.z);
             // This Vector2 becomes a Vector3 with z = 0 when instantiated, so the bird spawns 4.7
             // units right of the spawner at z 0, not at the spawner's depth.
-            Vector2 stonePos = new Vector2(transform.position.x + 4.7f, UnityEngine.Random.Range(0.0f, 2.5f)); //for the red bird that comes in different heights
+            Vector2 redBirdPos = new Vector2(transform.position.x + 4.7f, UnityEngine.Random.Range(0.0f, 2.5f)); //for the red bird that comes in different heights
             // The integer Range excludes the upper bound, so the index is always valid, but an
             // empty cars array makes the next line throw.
             carIndex = UnityEngine.Random.Range(0, cars.Length);
@@ -53,22 +53,22 @@ public class CarSpawner : MonoBehaviour
             }
             else if (cars[carIndex].tag == "redBird" && UnityEngine.Random.value > 0.8 && CarController.distance >=150) // red bird spawns after the game starts and at a chance of 20%
             {
-                Instantiate(cars[carIndex], stonePos, transform.rotation);
+                Instantiate(cars[carIndex], redBirdPos, transform.rotation);
             }
             else if (cars[carIndex].tag == "Missile" && UnityEngine.Random.value > 0.5 && CarController.distance >=90) //missile spawns after the game starts and at a chance of 50%
             {
-                Vector3 tempPos1 = new Vector3(tempPos.x, tempPos.y + 30f, tempPos.z); //new position for the missile higher than the spawn position
+                Vector3 missilePos = new Vector3(tempPos.x, tempPos.y + 30f, tempPos.z); //new position for the missile higher than the spawn position
                 // The net offset is 30 - 34 = -4, so the sign sits 4 units below the spawner's y
                 // at the missile's x.
-                Vector3 tempPos2 = new Vector3(tempPos1.x, tempPos1.y - 34f, tempPos1.z); //position for the sign (lower than missile position)
-                Instantiate(cars[carIndex], tempPos1, transform.rotation);
-                Instantiate(indicationSign, tempPos2, transform.rotation); //makes the sign a little lower than the missile position
+                Vector3 signPos = new Vector3(missilePos.x, missilePos.y - 34f, missilePos.z); //position for the sign (lower than missile position)
+                Instantiate(cars[carIndex], missilePos, transform.rotation);
+                Instantiate(indicationSign, signPos, transform.rotation); //makes the sign a little lower than the missile position
             }
             else if (cars[carIndex].tag == "Stone" && UnityEngine.Random.value > 0.75 && CarController.distance >=150) // stone spawns after the game starts and at a chance of 25% 
             {
                 // Stone keeps the random x but uses the spawner's y + 40, e.g. y 2 gives 42.
-                Vector3 tempPos3 = new Vector3(tempPos.x, transform.position.y + 40f,transform.position.z ); //new position for the stone column so the stone will come down a bit
-                Instantiate(cars[carIndex], tempPos3, transform.rotation);
+                Vector3 stonePos = new Vector3(tempPos.x, transform.position.y + 40f,transform.position.z ); //new position for the stone column so the stone will come down a bit
+                Instantiate(cars[carIndex], stonePos, transform.rotation);
             }
             // The timer resets even when the chosen obstacle failed its chance or distance check,
             // so a failed roll leaves that whole interval empty.
