@@ -53,9 +53,9 @@ public class shootingCar : MonoBehaviour {
 			if(health <= 0){
 				rewardIndex = Random.Range(0, rewards.Length);
 				Vector2 pos = new Vector2(this.gameObject.transform.position.x,this.gameObject.transform.position.y + 1.0f);
-				GameObject spawnReward = Instantiate(rewards[rewardIndex],pos,this.gameObject.transform.rotation) as GameObject;
+				GameObject spawnReward = Instantiate(rewards[rewardIndex],pos,this.gameObject.transform.rotation);
 				spawnReward.GetComponent<Rigidbody2D>().AddRelativeForce(Vector2.up* Time.deltaTime);
-				GameObject spawnCoin = Instantiate(rewardCoin, this.transform.position,this.gameObject.transform.rotation) as GameObject;
+				GameObject spawnCoin = Instantiate(rewardCoin, this.transform.position,this.gameObject.transform.rotation);
 				spawnCoin.GetComponent<Rigidbody2D>().AddRelativeForce(Vector2.up* Time.deltaTime);
 				Instantiate(Explosion,this.gameObject.transform.position,this.gameObject.transform.rotation);
 				Destroy(this.gameObject);
@@ -65,7 +65,7 @@ public class shootingCar : MonoBehaviour {
 				health = health - takeDamage; 
 				// maxHealth is the starting health, so 60 of 100 scales the bar to 0.6 of its full
 				// width; a hit past zero leaves it empty.
-				float healthPercentage = Mathf.Max((float)health/(float)maxHealth, 0);
+				float healthPercentage = Mathf.Max((float)health/maxHealth, 0);
 				healthBar.transform.localScale = new Vector2(healthPercentage, healthBar.transform.localScale.y);
 				Destroy(other.gameObject);
 			}
